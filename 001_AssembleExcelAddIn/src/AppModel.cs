@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Assemble.Desktop.Common;
+using Assemble.Desktop.Login;
+using Assemble.Public;
+using Assemble.Public.Data.AssembleApp;
+using Assemble.Public.Data.Projects.DataSets;
+using Assemble.Public.Helpers;
+
+namespace AssembleExcelAddIn
+{
+    /// <summary>
+    /// Copies a base ColumnMapping and adds key/update role and sheet placement, so one mapping can
+    /// be read without its report column or property lookup.
+    /// </summary>
+    internal class ColumnMappingEx : ColumnMapping
+    {
+        public ColumnMappingEx(ColumnMapping cm, string type, string reportColumnName, Assemble.Public.Data.Projects.Property updateProperty)
+        {
+            BuiltIn = cm.BuiltIn;
+            Columns = cm.Columns;
+            FilterType = cm.FilterType;
+            FilterExp = cm.FilterExp;
+            Pattern = cm.Pattern;
+            Replace = cm.Replace;
+            GroupingType = cm.GroupingType;
+            // Case-insensitive match on "key"; a null type gives false rather than throwing.
+            IsKey = type?.ToLower().Equals("key") ?? false;
+            // Cast to object so the null test is a reference check even if Property overloads the
+            // equality operator.
+            IsUpdate = (object)updateProperty != null;
+            Delimiters = cm.Delimiters;
+            ReportColumnName = reportColumnName;
+            UpdateProperty = updateProperty;
+        }
+
+        public bool IsKey { get; }
+        public bool IsUpdate { get; }
+        public int ColumnOffset { get; set; }
+        public int ColumnPosn { get; set; }
+        public string ReportColumnName { get; }
+        public Assemble.Public.Data.Projects.Property UpdateProperty { get; private set; }
+    }
+
+    internal class ColumnMappings
+    {
+        public string Type { get; set; } = "";
+
+        // Map from Spreadsheet column header name to Columns in the Dataset
+        public Dictionary<string, ColumnMapping> Mapping { get; set; } = new Dictionary<string, ColumnMapping>();
+
+        public ColumnMappings()
+        {
+
+        }
+        public ColumnMappings(string type)
+        {
+            Type=type; 
+        }
+        public string UpdatePropertyId { get; set; }
+    }
+
+    internal class Filter
+    {
+        /// <summary>
+        /// Joins values with commas and no spaces, e.g. ["A","B","C"] gives "A,B,C". Returns null,
+        /// not an empty string, when there are no values.
+        /// </summary>
+        public string GetFilterValuesAsText()
+        {
+            string s = null;
+            foreach(string t in FilterValues)
+            {
+                if (s == null)
+                {
+                    s = t;
+                }
+                else
+                {
+                    s = s + "," + t;
+                }
+            }
+            return s;
+        }
+
+        public List<string> FilterValues { get; set; } = new List<string>();
+        public string FilterPropertyId { get; set; }
+    }
+}
