@@ -4,9 +4,6 @@ using System.Linq;
 using Assemble.Desktop.Common;
 using Assemble.Desktop.Login;
 using Assemble.Public;
-using Assemble.Public.Data.AssembleApp;
-using Assemble.Public.Data.Projects.DataSets;
-using Assemble.Public.Helpers;
 
 namespace AssembleExcelAddIn
 {
@@ -41,6 +38,22 @@ namespace AssembleExcelAddIn
         public int ColumnPosn { get; set; }
         public string ReportColumnName { get; }
         public Assemble.Public.Data.Projects.Property UpdateProperty { get; private set; }
+    }
+
+    /// <summary>
+    /// How one report column is filled from one connection, as saved in the header cell's comment:
+    /// a built-in value, or the columns joined by the delimiters, then filtered, replaced and grouped.
+    /// </summary>
+    internal class ColumnMapping
+    {
+        public BuiltIn BuiltIn { get; set; } = new BuiltIn(BuiltIn._None);
+        public List<Column> Columns { get; set; } = new List<Column>();
+        public List<string> Delimiters { get; set; } = new List<string>();
+        public string FilterType { get; set; }
+        public string FilterExp { get; set; }
+        public string Pattern { get; set; }
+        public string Replace { get; set; }
+        public string GroupingType { get; set; }
     }
 
     internal class ColumnMappings

@@ -1,9 +1,7 @@
 using Assemble.Desktop.Common;
-using AssembleExeAddIn;
 using Assemble.Public;
 using System.Windows.Forms;
 using Assemble.Desktop.Login;
-using Assemble.Clients.OxygenAuthorizer;
 
 namespace AssembleExcelAddIn
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using NLog;
 using Assemble.Public.Data.Projects;
-using Assemble.Public.Rest;
 using AssembleExcelAddIn.Models;
 using Assemble.Desktop.Login.Controls;
 using Assemble.Desktop.Login.Models;

@@ -281,6 +281,7 @@ namespace AssembleExcelAddIn
 
         private async Task LoadUpdatePropertyAsync()
         {
+            AssembleData.SetConnection(RibbonAssemble.GetAssembleConnection("AssembleConnection"));
             comboBoxUpdateProperty.ValueMember = "Id";
             comboBoxUpdateProperty.DisplayMember = "Name";
             var propertyDict = await AssembleData.GetAssembleIdToPropertiesDictAsync();

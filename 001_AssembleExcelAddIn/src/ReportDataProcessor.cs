@@ -121,15 +121,11 @@ namespace AssembleExcelAddIn
                         case "None":
                             break;
                         case "First Non Empty Value":
-                            // The new row's value is kept only when the earlier row is missing or
-                            // the new value is empty. Otherwise the earlier value wins. Note that
-                            // an empty new value replaces an earlier non-empty one.
-                            if (!(newRow[cm.ColumnPosn] == null || string.IsNullOrEmpty(newRow[cm.ColumnPosn].ToString())))
+                            // The earlier row's value wins when it is not empty, so the first
+                            // non-empty value of the key is carried on.
+                            if (existingRow != null && !(existingRow[cm.ColumnPosn] == null || string.IsNullOrEmpty(existingRow[cm.ColumnPosn].ToString())))
                             {
-                                if (existingRow != null)
-                                {
-                                    newRow[cm.ColumnPosn] = existingRow[cm.ColumnPosn];
-                                }
+                                newRow[cm.ColumnPosn] = existingRow[cm.ColumnPosn];
                             }
                             break;
                         case "List All Values":

@@ -598,9 +598,14 @@ namespace AssembleExcelAddIn.Models
 
         internal static void SetConnection(AssembleConnection conn)
         {
-            // Caches are reset only when a previous connection exists. They are reset by comparing
-            // the old connection with the new one before it replaces _Conn.
-            if (_Conn != null)
+            // A sheet without a connection drops everything cached. Otherwise caches are reset only
+            // when a previous connection exists, by comparing the old connection with the new one
+            // before it replaces _Conn.
+            if (conn == null)
+            {
+                ResetClientParams();
+            }
+            else if (_Conn != null)
             {
                 //This was added to handle changes to the AssembleConnected object.
                 if (_Conn.AssembleLoginParamsChanged(conn))
