@@ -154,14 +154,19 @@ namespace AssembleExcelAddIn.Tests
         }
 
         /// <summary>
+        /// The texts of the message boxes answered in the latest AsUser run.
+        /// </summary>
+        internal static readonly List<string> Messages = new List<string>();
+
+        /// <summary>
         /// Runs an action on the UI thread, as Excel runs the ribbon, and plays the user while it runs:
-        /// one timer answers each message box with OK, keeping its text, and another tries the next
-        /// step until that step returns true. Two timers, because Mono does not tick a timer again
-        /// while its handler waits on a message box. Returns the message boxes' texts.
+        /// one timer answers each message box with OK, keeping its text in Messages, and another
+        /// tries the next step until that step returns true. Two timers, because Mono does not tick a
+        /// timer again while its handler waits on a message box. Returns the message boxes' texts.
         /// </summary>
         internal static List<string> AsUser(Action action, params Func<bool>[] steps)
         {
-            var messages = new List<string>();
+            Messages.Clear();
             var pending = new Queue<Func<bool>>(steps);
             var deadline = DateTime.Now.AddSeconds(20);
             Exception failure = null;
@@ -170,7 +175,7 @@ namespace AssembleExcelAddIn.Tests
             {
                 foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
                 {
-                    messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                    Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                     box.DialogResult = DialogResult.OK;
                 }
             };
@@ -234,7 +239,7 @@ namespace AssembleExcelAddIn.Tests
             {
                 throw new Exception("The user's run failed", failure);
             }
-            return messages;
+            return Messages.ToList();
         }
 
         public void Dispose()

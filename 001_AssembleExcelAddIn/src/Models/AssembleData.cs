@@ -658,9 +658,8 @@ namespace AssembleExcelAddIn.Models
                 _PropertiesModelVersion = new List<ModelVersion>() { modelVersions.Where((v) => v.ModelVersionId == _Conn.VersionID).SingleOrDefault() };
             }
 
-            // The list itself is never null here. A missing version id produces a list holding one
-            // null entry.
-            if (_PropertiesModelVersion == null)
+            // A missing version id produces a list holding one null entry.
+            if (_PropertiesModelVersion.Contains(null))
             {
                 throw new System.Exception($"Unable to find Version with ID {_Conn.VersionID}. Please redo connection.");
             }
