@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assemble.Desktop.Common;
 using Assemble.Desktop.Login;
-using Assemble.Public;
 
 namespace AssembleExcelAddIn
 {

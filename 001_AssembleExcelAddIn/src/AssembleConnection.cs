@@ -1,5 +1,3 @@
-using Assemble.Desktop.Common;
-using Assemble.Public;
 using System.Windows.Forms;
 using Assemble.Desktop.Login;
 
