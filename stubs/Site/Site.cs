@@ -287,9 +287,10 @@ namespace Assemble.Api
             var project = SiteFile.Load().Project(Email, projectId);
             var level = project.InstanceLevel(request.GroupingId);
             var rows = new List<Dictionary<string, string>>();
-            foreach (var version in request.VersionIds.Select(id => project.Versions.First(v => v.ModelVersionId == id)))
+            var versions = request.VersionIds.Select(id => project.Versions.First(v => v.ModelVersionId == id)).ToList();
+            foreach (var version in level <= request.ExpandLevel ? versions : new List<SiteVersion>())
             {
-                foreach (var instance in version.Instances.Where(i => level <= request.ExpandLevel))
+                foreach (var instance in version.Instances)
                 {
                     var row = new Dictionary<string, string> { ["Id"] = instance["Id"], ["RowType"] = "instance", ["ModelVersionId"] = version.ModelVersionId.ToString(), ["TreeLevel"] = level.ToString() };
                     request.AdditionalColumns.ForEach(c => row[c.Id + ":::" + c.Type] = instance.TryGetValue(c.Id, out var value) ? value : "");
