@@ -57,9 +57,9 @@ namespace AssembleExcelAddIn.Tests
         /// <summary>
         /// Saves a connection with the active sheet, as the Connection dialog's OK does.
         /// </summary>
-        internal void Connect(int versionId, string user = "admin@example.com", int modelId = 10, int viewId = 0)
+        internal void Connect(int versionId, string user = "admin@example.com")
         {
-            Sheet.CustomProperties.Add("AssembleConnection", new JavaScriptSerializer().Serialize(new AssembleConnection(SiteUrl, user, 1, viewId, modelId, versionId)));
+            Sheet.CustomProperties.Add("AssembleConnection", new JavaScriptSerializer().Serialize(new AssembleConnection(SiteUrl, user, 1, 0, 10, versionId)));
         }
 
         /// <summary>
