@@ -1,0 +1,29 @@
+// The login library's calls as another program makes them; run with the README's csharp command.
+using Assemble.Desktop.Login;
+using Assemble.Desktop.Login.Controls;
+using Assemble.Desktop.Login.Models;
+
+Console.WriteLine("ValidateURI https: " + LoginParams.ValidateURI("https://assemble.example.com"));
+Console.WriteLine("ValidateURI http: " + LoginParams.ValidateURI("http://assemble.example.com"));
+Console.WriteLine("ValidateUserName e-mail: " + LoginParams.ValidateUserName("admin@example.com"));
+Console.WriteLine("ValidateUserName word: " + LoginParams.ValidateUserName("admin"));
+var login = new LoginParams("https://assemble.example.com", "admin@example.com");
+Console.WriteLine("IsSimilar ignoring case: " + login.IsSimilar(new LoginParams("HTTPS://Assemble.Example.com", "Admin@Example.com")));
+var setting = new ProjectSetting(login, 1, "Riverside Tower", 2, "Steel by Level");
+Console.WriteLine("ProjectSetting: " + setting + ", IsValid(true): " + setting.IsValid(true));
+var protectedPassword = "pa55word!".Protect("one entropy");
+Console.WriteLine("Unprotect: " + protectedPassword.Unprotect("one entropy"));
+try
+{
+    protectedPassword.Unprotect("another entropy");
+}
+catch (AssembleLoginException ex)
+{
+    Console.WriteLine("Unprotect, other entropy: " + ex.Message);
+}
+LoginParamsCache.AddEntry(login);
+LoginParamsCache.AddEntry(new LoginParams("https://other.example.com", "viewer@example.com"));
+foreach (var entry in LoginParamsCache.GetLoginParams())
+{
+    Console.WriteLine("Remembered: " + entry.URI + " " + entry.UserName);
+}
