@@ -3,10 +3,8 @@ using Assemble.Desktop.Login;
 using Assemble.Desktop.Login.Controls;
 using Assemble.Desktop.Login.Models;
 
-Console.WriteLine("ValidateURI https: " + LoginParams.ValidateURI("https://assemble.example.com"));
-Console.WriteLine("ValidateURI http: " + LoginParams.ValidateURI("http://assemble.example.com"));
-Console.WriteLine("ValidateUserName e-mail: " + LoginParams.ValidateUserName("admin@example.com"));
-Console.WriteLine("ValidateUserName word: " + LoginParams.ValidateUserName("admin"));
+Console.WriteLine("ValidateURI https, http: " + LoginParams.ValidateURI("https://assemble.example.com") + ", " + LoginParams.ValidateURI("http://assemble.example.com"));
+Console.WriteLine("ValidateUserName e-mail, word: " + LoginParams.ValidateUserName("admin@example.com") + ", " + LoginParams.ValidateUserName("admin"));
 var login = new LoginParams("https://assemble.example.com", "admin@example.com");
 Console.WriteLine("IsSimilar ignoring case: " + login.IsSimilar(new LoginParams("HTTPS://Assemble.Example.com", "Admin@Example.com")));
 var setting = new ProjectSetting(login, 1, "Riverside Tower", 2, "Steel by Level");
@@ -23,7 +21,4 @@ catch (AssembleLoginException ex)
 }
 LoginParamsCache.AddEntry(login);
 LoginParamsCache.AddEntry(new LoginParams("https://other.example.com", "viewer@example.com"));
-foreach (var entry in LoginParamsCache.GetLoginParams())
-{
-    Console.WriteLine("Remembered: " + entry.URI + " " + entry.UserName);
-}
+Console.WriteLine("Remembered, newest first: " + string.Join("; ", LoginParamsCache.GetLoginParams().Select(entry => entry.URI + " " + entry.UserName)));
