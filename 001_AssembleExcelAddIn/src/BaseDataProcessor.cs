@@ -403,9 +403,6 @@ namespace AssembleExcelAddIn {
                         //This is the only tricky one, we save the contents to process
                         //Select the part of the pattern between the "[" and the "]"
                         var content = m.Value.Substring(1, m.Value.Length - 2);
-                        // A bracket group without a leading "^" is escaped and emitted without
-                        // brackets, so it matches its characters as a literal sequence rather than
-                        // as one of a set.
                         if (content.StartsWith("^")) {
                             //"[^" at the beginning of a character class is a negation modifier for that class
                             content = content.Substring(1, content.Length - 1);
@@ -413,7 +410,7 @@ namespace AssembleExcelAddIn {
                             return "[^" + Regex.Escape(content) + "]";
                         } else {
                             //Create a normal character class in regex
-                            return Regex.Escape(content);
+                            return "[" + Regex.Escape(content) + "]";
                         }
                     } else
                         return new Regex(@"\\\s|\\t").Replace(Regex.Escape(m.Value), @"\s");

@@ -206,7 +206,7 @@ namespace AssembleExcelAddIn
             if (!CheckParameter(comboBoxProject.Text, "Project"))
                 return;
 
-            await LoadViewOrModelsModelsComboBoxAsync(new AssembleConnection(comboBoxURL.Text, _username, (int)comboBoxProject.SelectedValue, 0, 0, 0));
+            await LoadViewOrModelsModelsComboBoxAsync(new AssembleConnection(comboBoxURL.Text, _username, comboBoxProject.SelectedValue != null ? (int)comboBoxProject.SelectedValue : 0, 0, 0, 0));
 
             comboBoxViewOrModel.DroppedDown = true;
         }
@@ -519,9 +519,9 @@ namespace AssembleExcelAddIn
                 // Populate the URL Combo Box.
                 comboBoxURL.DataSource = LoginParamsCache.GetLoginParams();
                 comboBoxURL.DisplayMember = "URI";
-                // An empty cached list makes SelectedIndex = 0 throw. The catch then logs it and
-                // returns, so a saved connection is not restored and the combos stay disabled.
-                comboBoxURL.SelectedIndex = 0;
+                // An empty cached list has no entry to select.
+                if (comboBoxURL.Items.Count > 0)
+                    comboBoxURL.SelectedIndex = 0;
             }
             catch (Exception exc)
             {

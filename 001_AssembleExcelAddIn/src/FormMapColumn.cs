@@ -623,12 +623,12 @@ namespace AssembleExcelAddIn
         private void tabControlMapping_Selected(object sender, TabControlEventArgs e)
         {
             // The tab drives the radio buttons. The built-in tab checks Built In, and the data tab
-            // checks Data.
+            // checks Data unless Key is checked.
             if (e.TabPage == tabPageBuiltIn)
             {
                 radioButtonBuiltIn.Checked = true;
             }
-            else
+            else if (!radioButtonKey.Checked)
             {
                 radioButtonData.Checked = true;
             }

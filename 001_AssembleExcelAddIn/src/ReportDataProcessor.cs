@@ -254,7 +254,7 @@ namespace AssembleExcelAddIn
             }
             else if (IsDateString(rowValues[cm.ColumnPosn].ToString()))
             {
-                DateTime dt = DateTime.Parse(rowValues[cm.ColumnPosn].ToString());
+                DateTime dt = DateTime.Parse(rowValues[cm.ColumnPosn].ToString(), System.Globalization.CultureInfo.InvariantCulture);
                 // The date is stored as an OLE Automation serial so Excel treats it as a date. It
                 // is given a date format only when the cell is still General, so any format the
                 // user set is kept.

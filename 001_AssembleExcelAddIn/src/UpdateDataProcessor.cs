@@ -97,11 +97,11 @@ namespace AssembleExcelAddIn
 			}
 
 			// Identical updates share one dictionary entry, so every row with the same set of
-			// values is sent together. This relies on AssembleUpdate equality, and the first key's
-			// row list object is reused and grown in place.
+			// values is sent together. This relies on AssembleUpdate equality; each entry holds its
+			// own copy of the key's row list.
 			if (_updates.TryGetValue(update, out var assembleRows))
 			{ _updates[update].AddRange(_keyToAssembleRowDict[keyValue]); }
-			else { _updates.Add(update, _keyToAssembleRowDict[keyValue]); }
+			else { _updates.Add(update, new List<AssembleUpdateId>(_keyToAssembleRowDict[keyValue])); }
 		}
 
 		private static void AddDateType(AssembleUpdate update, ColumnMappingEx cm, dynamic cell)

@@ -82,11 +82,11 @@ namespace AssembleExcelAddIn.Tests
         }
 
         /// <summary>
-        /// Opens the Connection dialog over the sample book's saved connection, once it is restored.
+        /// Opens the Connection dialog over the sample book's saved connection, once it is restored,
+        /// with no site remembered yet.
         /// </summary>
         List<string> WithSavedConnection(params Func<FormAssembleConnection, bool>[] steps)
         {
-            LoginParamsCache.AddEntry(new LoginParams(SiteUrl, "admin@example.com"));
             FormAssembleConnection form = null;
             return AsUser(Ribbon.buttonConnection.PerformClick, new Func<bool>[]
                 {
@@ -130,6 +130,12 @@ namespace AssembleExcelAddIn.Tests
 
             Assert.Equal(new[] { 0, 0, 0 }, counts);
             Assert.Equal("", AssembleData.Username);
+
+            // A user the site never signed in has no client to let go of.
+            AssembleData.SetConnection(new AssembleConnection(SiteUrl, "nobody@example.com", 0, 0, 0, 0));
+            Assert.Null(AssembleData.GetProjectsAsync().Result);
+            AssembleData.Logout().Wait();
+            Assert.Equal("", AssembleData.Username);
         }
 
         [Fact]
@@ -163,6 +169,8 @@ namespace AssembleExcelAddIn.Tests
                 () => Control<ComboBox>(form, "comboBoxUpdateProperty").DataSource != null,
                 () =>
                 {
+                    Control<RadioButton>(form, "radioButtonBuiltIn").Checked = true;
+                    Control<RadioButton>(form, "radioButtonKey").Checked = true;
                     Control<ComboBox>(form, "comboBoxColumn1").SelectedValue = "Notes";
                     Control<ComboBox>(form, "comboBoxFilterType").Text = "Contains";
                     Control<TextBox>(form, "textBoxFilter").Text = "primed";
@@ -172,8 +180,9 @@ namespace AssembleExcelAddIn.Tests
                 });
 
             Assert.Equal(new[] { "Assemble Connection", "Parts" }, connections);
-            var mapping = new JavaScriptSerializer().Deserialize<ColumnMappings>(Sheet.get_Range("K1").Comment.Text()).Mapping["Assemble Connection"];
-            Assert.Equal(new[] { "Notes", "Contains", "primed" }, new[] { mapping.Columns.Single().PropertyID, mapping.FilterType, mapping.FilterExp });
+            var mappings = new JavaScriptSerializer().Deserialize<ColumnMappings>(Sheet.get_Range("K1").Comment.Text());
+            var mapping = mappings.Mapping["Assemble Connection"];
+            Assert.Equal(new[] { "Key", "Notes", "Contains", "primed" }, new[] { mappings.Type, mapping.Columns.Single().PropertyID, mapping.FilterType, mapping.FilterExp });
 
             string filter = null;
             AsUser(Ribbon.buttonMapColumn.PerformClick,
@@ -191,10 +200,18 @@ namespace AssembleExcelAddIn.Tests
         [Fact]
         public void Run_report_fills_the_sheet_from_the_chosen_version()
         {
-            Assert.Empty(AsUser(Ribbon.buttonRunReport.PerformClick));
+            // The site's month-first dates read the same for a user whose culture puts the day first.
+            Assert.Empty(AsUser(() =>
+            {
+                var culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+                try { Ribbon.buttonRunReport.PerformClick(); }
+                finally { CultureInfo.CurrentCulture = culture; }
+            }));
 
             Assert.Equal(new[] { "W12x26", "W14x30", "HSS6x6", "C8x11.5", "L4x4", "W10x22", "WT6x13" }, Keys());
             Assert.Equal(new[] { "W12x26", "3", "12", "L1,L2,L3", "120.50", "3/1/2024", "Acme Steel", Today, "", "", "" }, Row(2));
+            Assert.Equal("5/20/2024", Row(3)[5]);
             Assert.Equal(new[] { "HSS6x6", "3", "10", "L2,L3", "90.00", "4/2/2024", "Baker Tube", Today, "", "", "" }, Row(4));
         }
 

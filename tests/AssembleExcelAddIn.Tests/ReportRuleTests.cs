@@ -27,6 +27,7 @@ namespace AssembleExcelAddIn.Tests
         [InlineData("TypeName", "Ends With", "x6", "HSS6x6")]
         [InlineData("TypeName", "Contains", "4x", "L4x4,W14x30")]
         [InlineData("TypeName", "SQL Like e.g %-%", "W1_x2%", "W10x22,W12x26")]
+        [InlineData("TypeName", "SQL Like e.g %-%", "[LC]%", "C8x11.5,L4x4")]
         [InlineData("TypeName", @"Regex Exp. e.g. ^\w-\w$", @"^(HSS|C)\d", "C8x11.5,HSS6x6")]
         [InlineData("Notes", "Is Not Empty", "", "HSS6x6,W12x26")]
         [InlineData("UnitCost", "Is Empty", "", "C8x11.5,HSS6x6,W10x22,W12x26,W14x30")]

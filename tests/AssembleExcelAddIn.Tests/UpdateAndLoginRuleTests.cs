@@ -82,6 +82,7 @@ namespace AssembleExcelAddIn.Tests
             Assert.True(login.IsSimilar(new LoginParams(SiteUrl.ToUpperInvariant(), "ADMIN@example.com")));
             Assert.False(login.IsSimilar(new LoginParams(SiteUrl, "viewer@example.com")));
             Assert.False(login.IsSimilar(null));
+            Assert.Single(new HashSet<LoginParams> { login, new LoginParams(SiteUrl.ToUpperInvariant(), "ADMIN@example.com") });
         }
 
         [Fact]

@@ -139,7 +139,7 @@ namespace AssembleExcelAddIn.Models
                 modelVersions = new List<ModelVersion>() { GetModelVersion(modelVersions) };
             }
             
-            GridDataSlim processedGridData = new GridDataSlim();
+            GridDataSlim processedGridData = new GridDataSlim { Rows = new List<Dictionary<string, string>>() };
 
             var client = await GetAssembleClientAsync();
             var project = await GetProjectAsync();
@@ -195,8 +195,6 @@ namespace AssembleExcelAddIn.Models
                 processedGridData.Rows.ForEach(r => r["Version:::string"] = modelIDToVersionDict[int.Parse(r["ModelVersionId"])].ModelVersionName);
             }
 
-            // If every version returned null rows, Rows is still null when this line runs, and
-            // reading Count throws NullReferenceException.
             processedGridData.Records = processedGridData.Rows.Count;
 
             return processedGridData;
@@ -334,7 +332,7 @@ namespace AssembleExcelAddIn.Models
                 // Clearing the user name means the next authorization starts without a remembered
                 // account.
                 _Conn.UserName = String.Empty;
-                _Client.Dispose();
+                _Client?.Dispose();
                 _Client = null;
                 ResetProjectParams();
             }
@@ -358,7 +356,7 @@ namespace AssembleExcelAddIn.Models
                 _Client.Dispose();
                 _Client = null;
             }
-            else if(_Client!=null) { _Client.Dispose(); }
+            else if(_Client!=null) { _Client.Dispose(); _Client = null; }
 
             try
             {

@@ -126,8 +126,10 @@ namespace Assemble.Desktop.Login.Models
 
         public override int GetHashCode()
         {
-            // A null part counts as 0, so a connection with both parts null hashes to 0.
-            return (URI?.GetHashCode() ?? 0) ^ (UserName?.GetHashCode() ?? 0);
+            // A null part counts as 0, so a connection with both parts null hashes to 0. Case is
+            // ignored, as Equals ignores it.
+            return (URI == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(URI))
+                ^ (UserName == null ? 0 : StringComparer.CurrentCultureIgnoreCase.GetHashCode(UserName));
         }
     }
 }

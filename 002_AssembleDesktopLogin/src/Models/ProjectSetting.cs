@@ -47,7 +47,7 @@ namespace Assemble.Desktop.Login.Models
 
             return this.ProjectID == projectSetting.ProjectID
                 && this.ViewID == projectSetting.ViewID
-                && this.LoginParams.IsSimilar(projectSetting.LoginParams);
+                && this.LoginParams?.IsSimilar(projectSetting.LoginParams) == true;
         }
 
         public bool IsValid(bool checkView = false)
