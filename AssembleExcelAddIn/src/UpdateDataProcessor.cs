@@ -10,16 +10,6 @@ using Microsoft.Office.Interop.Excel;
 
 namespace AssembleExcelAddIn
 {
-	using NLog;
-	using System;
-	using System.Collections.Generic;
-	using System.Globalization;
-	using System.Linq;
-	using System.Threading.Tasks;
-	using Assemble.Desktop.Common.Models;
-	using AssembleExcelAddIn.Models;
-	using Microsoft.Office.Interop.Excel;
-
 	class UpdateDataProcessor : BaseDataProcessor
 	{
 		private Dictionary<string, List<AssembleUpdateId>> _keyToAssembleRowDict =
@@ -100,7 +90,7 @@ namespace AssembleExcelAddIn
 			// values is sent together. This relies on AssembleUpdate equality; each entry holds its
 			// own copy of the key's row list.
 			if (_updates.TryGetValue(update, out var assembleRows))
-			{ _updates[update].AddRange(_keyToAssembleRowDict[keyValue]); }
+			{ assembleRows.AddRange(_keyToAssembleRowDict[keyValue]); }
 			else { _updates.Add(update, new List<AssembleUpdateId>(_keyToAssembleRowDict[keyValue])); }
 		}
 
