@@ -61,14 +61,14 @@ namespace AssembleExcelAddIn.Models
             
             // Concurrent first calls can each run the load, and the last one to finish sets the
             // cache.
-            _Properties = await Task<Dictionary<string, Property>>.Run(() => GetAssembleIdToPropertiesDict());  
+            _Properties = await Task.Run(() => GetAssembleIdToPropertiesDict());  
             return _Properties;
         }
 
         private static UserRole _UserRole;
 
         private static Dictionary<string, Property> GetAssembleIdToPropertiesDict() {
-            var ret = new Dictionary<string, Property>();
+            Dictionary<string, Property> ret;
             lock (_PropertiesLock)
             {
                 // The async load is blocked on inside the lock so only one thread fetches
@@ -231,7 +231,7 @@ namespace AssembleExcelAddIn.Models
         {
             // Only "instance" rows are kept, and grouping or summary rows are dropped. Every
             // returned row must contain a RowType key, or the indexer throws.
-            var rowsToAppend = gd.Rows.Where((r) => IsIstanceRow(r)).ToList();
+            var rowsToAppend = gd.Rows.Where((r) => IsInstanceRow(r)).ToList();
 
             if (processedGridData.Rows == null) 
             { 
@@ -428,7 +428,7 @@ namespace AssembleExcelAddIn.Models
         internal async static Task<IEnumerable<ModelVersion>> GetModelVersionsAsync()
         {
             if (_ModelVersions != null) { return _ModelVersions; }
-            _ModelVersions = await GetModelVersionsAsync1();                    
+            _ModelVersions = await LoadModelVersionsAsync();                    
             // The filter is lazy and is re-evaluated on every enumeration of _ModelVersions.
             _ModelVersions = _ModelVersions.Where((mv) => mv != null);  //A view can have a subset of versions (e.g., previous) versions. We need to handle this.
             // An empty version list is an error, so later code may assume at least one version.
@@ -437,7 +437,7 @@ namespace AssembleExcelAddIn.Models
             return _ModelVersions;
         }
 
-        private async static Task<IEnumerable<ModelVersion>> GetModelVersionsAsync1()
+        private async static Task<IEnumerable<ModelVersion>> LoadModelVersionsAsync()
         {
             var client = await GetAssembleClientAsync();
             if (_Conn.ModelID != 0)
@@ -504,7 +504,7 @@ namespace AssembleExcelAddIn.Models
                     // resolve at the same tree levels used when reading.
                     if (_Conn.ViewID > 0)
                     {
-                        ur.VisibilityRuleSet = GetViewAsync().Result.VisibilityRules; ;
+                        ur.VisibilityRuleSet = GetViewAsync().Result.VisibilityRules;
                         ur.GroupingId = GetViewAsync().Result.Grouping?.Id;
                     }
 
@@ -665,7 +665,7 @@ namespace AssembleExcelAddIn.Models
             return _PropertiesModelVersion;
         }
 
-        private static bool IsIstanceRow(Dictionary<string, string> row)
+        private static bool IsInstanceRow(Dictionary<string, string> row)
         {
             return string.Equals(row["RowType"], "instance", StringComparison.OrdinalIgnoreCase);
         }
