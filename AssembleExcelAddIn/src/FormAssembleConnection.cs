@@ -206,7 +206,7 @@ namespace AssembleExcelAddIn
             if (!CheckParameter(comboBoxProject.Text, "Project"))
                 return;
 
-            await LoadViewOrModelsModelsComboBoxAsync(new AssembleConnection(comboBoxURL.Text, _username, comboBoxProject.SelectedValue != null ? (int)comboBoxProject.SelectedValue : 0, 0, 0, 0));
+            await LoadViewsOrModelsComboBoxAsync(new AssembleConnection(comboBoxURL.Text, _username, comboBoxProject.SelectedValue != null ? (int)comboBoxProject.SelectedValue : 0, 0, 0, 0));
 
             comboBoxViewOrModel.DroppedDown = true;
         }
@@ -216,7 +216,7 @@ namespace AssembleExcelAddIn
         /// </summary>
         /// <param name="ac">Assemble Connection Object with URL, USER and  PROJECT.</param>
         /// <returns>None</returns>
-        private async Task LoadViewOrModelsModelsComboBoxAsync(AssembleConnection ac)
+        private async Task LoadViewsOrModelsComboBoxAsync(AssembleConnection ac)
         {
             try
             {
@@ -555,7 +555,7 @@ namespace AssembleExcelAddIn
             // The view is restored first and the model second, so if both ids are non-zero the
             // model wins.
             if (_CurrentAssembleConnection.ViewID != 0) {
-                await LoadViewOrModelsModelsComboBoxAsync(_CurrentAssembleConnection);
+                await LoadViewsOrModelsComboBoxAsync(_CurrentAssembleConnection);
                 comboBoxViewOrModel.SelectedValue = _CurrentAssembleConnection.ViewID;
             }
 
@@ -563,7 +563,7 @@ namespace AssembleExcelAddIn
                 // Checking Model raises CheckedChanged, which clears the view list that was just
                 // loaded before the model list is fetched.
                 radioButtonModel.Checked = true;
-                await LoadViewOrModelsModelsComboBoxAsync(_CurrentAssembleConnection);
+                await LoadViewsOrModelsComboBoxAsync(_CurrentAssembleConnection);
                 comboBoxViewOrModel.SelectedValue = _CurrentAssembleConnection.ModelID;
             }
 
