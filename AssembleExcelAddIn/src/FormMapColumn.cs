@@ -150,8 +150,8 @@ namespace AssembleExcelAddIn
 
             ResetMappingControls(controls);
 
-            comboBoxFilterType.Text = "None";
-            comboBoxGroupingType.Text = "None";
+            comboBoxFilterType.Text = _FilterTypeNone;
+            comboBoxGroupingType.Text = _GroupingTypeNone;
             comboBoxDelimiter1.Text = "";
             comboBoxDelimiter2.Text = "";
             comboBoxBuiltIn.Text = "";
@@ -203,7 +203,7 @@ namespace AssembleExcelAddIn
             {
                 // Doubles any closing bracket so the name stays one bracketed identifier. For
                 // example a]b becomes [a]]b].
-                string tableName = Convert.ToString((object)wbc.OLEDBConnection.CommandText).Replace("]", "]]");
+                string tableName = Convert.ToString(wbc.OLEDBConnection.CommandText).Replace("]", "]]");
                 using (OleDbCommand oCommand = new OleDbCommand(String.Format("select * from [{0}]", tableName), oConnection))
                 {
                     try
@@ -217,10 +217,10 @@ namespace AssembleExcelAddIn
                         throw new Exception("Error opening connection " + wbc.Name, o);
                     }
                     // Only the field names of the result set are read. No rows are consumed.
-                    var o2 = oCommand.ExecuteReader();
-                    for (int i = 0; i < o2.FieldCount; i++)
+                    var reader = oCommand.ExecuteReader();
+                    for (int i = 0; i < reader.FieldCount; i++)
                     {
-                        Columns.Add(new Column() { PropertyID = o2.GetName(i) }); 
+                        Columns.Add(new Column() { PropertyID = reader.GetName(i) }); 
                     }
                 }
             }
