@@ -89,11 +89,10 @@ namespace AssembleExcelAddIn {
         /// 0 and 1.
         /// </summary>
         internal List<ColumnMappingEx> GetColumnMappings(string connectionName, Excel.Range hdrRange) {
-            var cms = default(List<ColumnMappingEx>);
+            List<ColumnMappingEx> cms = null;
             var properties = Task.Run(() => AssembleData.GetAssembleIdToPropertiesDictAsync()).Result;
             var position = 0;
-            var cols = hdrRange.Columns;
-            foreach (Excel.Range col in cols) {
+            foreach (Excel.Range col in hdrRange.Columns) {
                 var cm = GetColumnMappings(connectionName, col, properties);
                 if (cm != null && IsValidProcessorColumn(cm)) {
                     if (cms == null) {
@@ -124,7 +123,6 @@ namespace AssembleExcelAddIn {
                     return null;
                 }
                 Property updateProperty = null;
-                var key = mapping.Mapping[connectionName];
                 // An update property id that is set but unknown stops the whole report rather than
                 // skipping the column.
                 if (!String.IsNullOrWhiteSpace(mapping.UpdatePropertyId) && !props.TryGetValue(mapping.UpdatePropertyId, out updateProperty)) {
