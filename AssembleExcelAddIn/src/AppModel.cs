@@ -22,9 +22,7 @@ namespace AssembleExcelAddIn
             GroupingType = cm.GroupingType;
             // Case-insensitive match on "key"; a null type gives false rather than throwing.
             IsKey = type?.ToLower().Equals("key") ?? false;
-            // Cast to object so the null test is a reference check even if Property overloads the
-            // equality operator.
-            IsUpdate = (object)updateProperty != null;
+            IsUpdate = updateProperty != null;
             Delimiters = cm.Delimiters;
             ReportColumnName = reportColumnName;
             UpdateProperty = updateProperty;

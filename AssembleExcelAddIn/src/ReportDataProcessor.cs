@@ -162,7 +162,7 @@ namespace AssembleExcelAddIn
                                     // If parsing fails, TryParse leaves existingTotal at 0, so a
                                     // non-numeric cell adds nothing. Example: rows "2.5", "x", "4"
                                     // for a key sum to 6.5.
-                                    Double.TryParse(newRow[cm.ColumnPosn].ToString(), System.Globalization.NumberStyles.Float, AssembleExcelAddIn.ThisAddIn.NumberFormatCulture, out existingTotal);
+                                    Double.TryParse(newRow[cm.ColumnPosn].ToString(), System.Globalization.NumberStyles.Float, ThisAddIn.NumberFormatCulture, out existingTotal);
                                 }
 
                                 if (existingRow != null)
@@ -221,7 +221,7 @@ namespace AssembleExcelAddIn
             // step stops rather than overwrite report data.
             if (insertMode && !string.IsNullOrEmpty(cell.Value2?.ToString()))
             {
-                string addr = cell.get_Address(Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
+                string addr = cell.get_Address(Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing);
                 throw new AssembleReportException(string.Format("Inserting data cell {0} value {1} would overwrite existing report data. An empty key cell converted processing from update to insert mode.", addr, cell.Text)); 
             }
             if (cm.BuiltIn.Type == "Date Created")
