@@ -14,20 +14,19 @@ namespace Assemble.Desktop.Login.Models
         public string URI { get; set; }
         public string UserName { get; set; }
 
-        public LoginParams(string uRI, string userName)
+        public LoginParams(string uri, string userName)
         {
-            URI = uRI;
+            URI = uri;
             UserName = userName;
         }
 
         public void SetPassword(SecureString password)
         {
-            var ptr = IntPtr.Zero;
-            ptr = Marshal.SecureStringToCoTaskMemUnicode(password);
+            var ptr = Marshal.SecureStringToCoTaskMemUnicode(password);
             if (ptr != IntPtr.Zero)
             {
                 Marshal.ZeroFreeCoTaskMemUnicode(ptr);
-            };
+            }
         }
 
         public SecureString GetPassword()
@@ -110,7 +109,7 @@ namespace Assemble.Desktop.Login.Models
             {
                 // MailAddress throws on null, empty or badly formed input, and the catch turns any
                 // of these into false.
-                var address = new MailAddress(text);
+                new MailAddress(text);
                 return true;
             }
             catch (Exception)
